@@ -123,8 +123,8 @@ public static class Scene
         enemyManager.enemySpawnPointsRight = new[] { Make("Right1", new Vector3(6, 0.1f, 12), camera.transform).transform, Make("Right2", new Vector3(6, 0.1f, 16), camera.transform).transform };
         enemyManager.speedUpPosition = Make("SpeedUpPosition", new Vector3(-1.5f, 0.5f, 14), camera.transform).transform;
         enemyManager.scaleUpPosition = Make("ScaleUpPosition", new Vector3(1.5f, 0.5f, 14), camera.transform).transform;
-        references.speedUpEffect = Engine.Prefab(Make("SpeedUp", Vector3.zero));
-        references.scaleUpEffect = Engine.Prefab(Make("ScaleUp", Vector3.zero));
+        references.speedUpEffect = Engine.Prefab(Make("SpeedUp", Vector3.zero, null, "SpeedUp"));
+        references.scaleUpEffect = Engine.Prefab(Make("ScaleUp", Vector3.zero, null, "ScaleUp"));
 
         GameObject hud = Make("HUD", Vector3.zero);
         hud.AddComponent<CanvasGroup>();
