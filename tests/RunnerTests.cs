@@ -39,9 +39,9 @@ public class RunnerTests
         return log.ToString();
     }
 
-    protected void Swipe()
+    protected void Swipe(float distance)
     {
-        Input.mousePosition += new Vector3(20, 0, 0);
+        Input.mousePosition += new Vector3(distance, 0, 0);
         Scene.Run(1f / 60);
     }
 
@@ -52,7 +52,7 @@ public class RunnerTests
         {
             Engine.Step(1f / 60);
         }
-        return Tagged("Enemy").Last();
+        return Tagged("Enemy").LastOrDefault();
     }
 
     [Fact]
@@ -373,7 +373,7 @@ public class RunnerTests
     [Fact]
     public void PressThatMissesTheTouchArea()
     {
-        Scene.Press(new Vector3(540, 1910, 0));
+        Scene.Press(new Vector3(540, 794, 0));
         Scene.Run(0.25f);
         Assert.False(Player.isPointerDown);
         Assert.Equal(0, Player.transform.position.x);
@@ -387,18 +387,18 @@ public class RunnerTests
         Scene.Run(0.6f);
         string log = Log(() =>
         {
-            Swipe();
-            Assert.Equal(10, Tilt, 3);
-            Swipe();
+            Swipe(-20);
+            Swipe(-20);
             Scene.Run(1f / 60);
-            Swipe();
+            Swipe(20);
+            Assert.Equal(10, Tilt, 3);
             Scene.Release();
             Scene.Press(right);
             Scene.Run(0.2f);
             Scene.Release();
             Scene.Press(right);
             Scene.Run(0.4f);
-            Swipe();
+            Swipe(20);
         });
         Assert.Equal(2, log.Split("Sound: SpinSound").Length - 1);
     }
@@ -415,13 +415,14 @@ public class RunnerTests
         foreach (Action halt in new Action[] { () => Player.isDead = true, () => Player.isMenu = true, enemy.StopMovement })
         {
             halt();
-            Vector3 position = enemy.transform.position;
+            var halted = (enemy.transform.position, enemy.transform.rotation);
             Scene.Run(0.2f);
-            Assert.Equal(position, enemy.transform.position);
+            Assert.Equal(halted, (enemy.transform.position, enemy.transform.rotation));
             Player.isDead = Player.isMenu = false;
             enemy.ResumeMovement();
             Scene.Run(0.1f);
-            Assert.NotEqual(position, enemy.transform.position);
+            Assert.NotEqual(halted.position, enemy.transform.position);
+            Assert.NotEqual(halted.rotation, enemy.transform.rotation);
         }
     }
 
@@ -430,9 +431,8 @@ public class RunnerTests
     {
         Player.RestartGame();
         Player.isMenu = true;
-        Scene.Run(7);
+        Assert.Null(NextSpawn());
         Player.isMenu = false;
-        Scene.Run(7);
-        Assert.Empty(Tagged("Enemy"));
+        Assert.Null(NextSpawn());
     }
 }
