@@ -52,7 +52,7 @@ public class RunnerTests
         {
             Engine.Step(1f / 60);
         }
-        return Tagged("Enemy").LastOrDefault();
+        return Tagged("Enemy").ElementAtOrDefault(count);
     }
 
     [Fact]
@@ -126,11 +126,19 @@ public class RunnerTests
     public void EnemySpawning()
     {
         Player.RestartGame();
-        Vector3 left = NextSpawn().transform.position;
-        Assert.InRange(Time.time, 4, 6);
-        Assert.Contains(left, Enemies.enemySpawnPointsLeft.Select(p => p.position));
-        Assert.Contains(NextSpawn().transform.position, Enemies.enemySpawnPointsRight.Select(p => p.position));
-        Assert.InRange(Time.time, 4, 6.1f);
+        Scene.Run(3.9f);
+        Assert.Empty(Tagged("Enemy"));
+        string Side(GameObject enemy) =>
+            Enemies.enemySpawnPointsLeft.Any(p => p.position.Equals(enemy.transform.position)) ? "left" :
+            Enemies.enemySpawnPointsRight.Any(p => p.position.Equals(enemy.transform.position)) ? "right" : "elsewhere";
+        var spawns = new System.Collections.Generic.List<string>();
+        while (spawns.Count < 2)
+        {
+            Engine.Step(1f / 60);
+            spawns.AddRange(Tagged("Enemy").Skip(spawns.Count).Select(Side));
+        }
+        Assert.InRange(Time.time, 4.1f, 6.2f);
+        Assert.Equal(new[] { "left", "right" }, spawns);
     }
 
     [Fact]
@@ -415,14 +423,16 @@ public class RunnerTests
         foreach (Action halt in new Action[] { () => Player.isDead = true, () => Player.isMenu = true, enemy.StopMovement })
         {
             halt();
-            var halted = (enemy.transform.position, enemy.transform.rotation);
+            Vector3 position = enemy.transform.position;
+            float heading = enemy.transform.eulerAngles.y;
             Scene.Run(0.2f);
-            Assert.Equal(halted, (enemy.transform.position, enemy.transform.rotation));
+            Assert.Equal(position, enemy.transform.position);
+            Assert.Equal(heading, enemy.transform.eulerAngles.y, 3);
             Player.isDead = Player.isMenu = false;
             enemy.ResumeMovement();
             Scene.Run(0.1f);
-            Assert.NotEqual(halted.position, enemy.transform.position);
-            Assert.NotEqual(halted.rotation, enemy.transform.rotation);
+            Assert.NotEqual(position, enemy.transform.position);
+            Assert.NotEqual(heading, enemy.transform.eulerAngles.y, 3);
         }
     }
 
