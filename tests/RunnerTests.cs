@@ -13,8 +13,8 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class RunnerTests
 {
-    protected References r;
-    protected readonly Vector3 right = new Vector3(800, 700, 0);
+    References r;
+    readonly Vector3 right = new Vector3(800, 700, 0);
 
     public RunnerTests()
     {
@@ -24,12 +24,12 @@ public class RunnerTests
         Scene.Run(0.1f);
     }
 
-    protected PlayerBehaviour Player => r.playerBehavior;
-    protected EnemyManager Enemies => SingletonForScripts<EnemyManager>.Instance;
-    protected float Tilt => Mathf.LerpAngle(0, Player.spriteTransform.eulerAngles.y, 1);
-    protected static GameObject[] Tagged(string tag) => GameObject.FindGameObjectsWithTag(tag);
+    PlayerBehaviour Player => r.playerBehavior;
+    EnemyManager Enemies => SingletonForScripts<EnemyManager>.Instance;
+    float Tilt => Mathf.LerpAngle(0, Player.spriteTransform.eulerAngles.y, 1);
+    static GameObject[] Tagged(string tag) => GameObject.FindGameObjectsWithTag(tag);
 
-    protected static string Log(Action action)
+    static string Log(Action action)
     {
         TextWriter console = Console.Out;
         StringWriter log = new StringWriter();
@@ -39,13 +39,13 @@ public class RunnerTests
         return log.ToString();
     }
 
-    protected void Swipe(float distance)
+    void Swipe(float distance)
     {
         Input.mousePosition += new Vector3(distance, 0, 0);
         Scene.Run(1f / 60);
     }
 
-    protected static GameObject NextSpawn()
+    static GameObject NextSpawn()
     {
         int count = Tagged("Enemy").Length;
         for (int frame = 0; frame < 600 && Tagged("Enemy").Length == count; frame++)
@@ -103,8 +103,7 @@ public class RunnerTests
         Scene.Run(0.6f);
         string log = Log(() =>
         {
-            Input.mousePosition += new Vector3(-20, 0, 0);
-            Scene.Run(1f / 60);
+            Swipe(-20);
             Assert.Equal(-10, Tilt, 3);
             Scene.Run(35f / 60);
             Assert.Equal(0, Tilt, 3);
@@ -251,7 +250,7 @@ public class RunnerTests
     /// <summary>
     /// A run left in a mess: the scene that SetGameStartValues and RestartGame put back.
     /// </summary>
-    protected void Mess()
+    void Mess()
     {
         Player.isMenu = false;
         Object.Instantiate(Enemies.enemyPrefab, new Vector3(0, 0.1f, 4), Quaternion.identity);
@@ -262,7 +261,7 @@ public class RunnerTests
         r.BallGoalParticles.SetActive(true);
     }
 
-    protected void AssertStartValues()
+    void AssertStartValues()
     {
         Assert.False(Player.isDead);
         Assert.Empty(Tagged("Enemy"));
