@@ -328,8 +328,7 @@ public class PlayerBehaviour : MonoBehaviour
         float xLerp = Mathf.LerpAngle(StartAngle.x, FinishAngle.x, t);
         float yLerp = Mathf.LerpAngle(StartAngle.y, FinishAngle.y, t);
         float zLerp = Mathf.LerpAngle(StartAngle.z, FinishAngle.z, t);
-        Vector3 Lerped = new Vector3(xLerp, yLerp, zLerp);
-        return Lerped;
+        return new Vector3(xLerp, yLerp, zLerp);
     }
 
     void ScaleUp()
