@@ -38,7 +38,7 @@ public class PlayerBehaviour : MonoBehaviour
     private Vector3 targetRotation;
 
     private bool spin = false;
-    private float rotationPercentage = 0;
+    private float spunAngle = 0;
 
     public int goals;
 
@@ -258,12 +258,12 @@ public class PlayerBehaviour : MonoBehaviour
     void SpinPlayer()
     {
         spriteTransform.Rotate(0, spinSpeed, 0);
-        rotationPercentage += Mathf.Abs(spinSpeed);
+        spunAngle += Mathf.Abs(spinSpeed);
 
-        if(rotationPercentage >= 360)
+        if(spunAngle >= 360)
         {
             spin = false;
-            rotationPercentage = 0f;
+            spunAngle = 0f;
             spriteTransform.eulerAngles = new Vector3(spriteTransform.eulerAngles.x, 0, spriteTransform.eulerAngles.z);
         }
     }
