@@ -308,7 +308,7 @@ public class PlayerBehaviour : MonoBehaviour
     }
 
     /// <summary>
-    /// Maps 0..360 to -180..180, for example 270 → -90; nothing in the code shown calls it.
+    /// Maps 0..360 to -180..180, for example 270 → -90; nothing calls it.
     /// </summary>
     float ClampAngle(float angle)
     {
